@@ -1,6 +1,6 @@
 using Com.Zalronex.Veldafen.BatchDesatendido.Repositories;
 using Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Constants;
-using Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Constantes;
+using static Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Constantes;
 using Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Helper;
 using Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Model;
 using Microsoft.Extensions.Logging;
@@ -985,7 +985,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
                 lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@S_16_Login", ValorParametro = ExtensionMethods.GetTerminal() });
                 lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@I_10_Generalog", ValorParametro = "1" });
                 lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@I_10_MarcaTrans", ValorParametro = "1" });
-                lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@S_2000_Mensaje_Proceso", ValorParametro = null, Direccion = (decimal)ParameterDirection.Output, TipoDato = (int)TipoDato.Varchar, TipoValor = (decimal)TipoValor.FijoTipoInput});
+                lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@S_2000_Mensaje_Proceso", ValorParametro = null, Direccion = (decimal)ParameterDirection.Output, TipoDato = (int)TipoDeDatos.TipoString, TipoValor = (decimal)TipoValor.FijoTipoInput});
                 OutputStoredProcedure oOutputStoredProcedure = await _sqlQuery.ExecuteStoredProcedureOutput(STORED_PROCEDURES.POSICION_DEUDA, lstParametriaProceso);
                 oResultadoEjecucion = GetParametrosOutput(oOutputStoredProcedure);
                 _logger.LogTrace("return {0}", oResultadoEjecucion);

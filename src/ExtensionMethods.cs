@@ -39,12 +39,12 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
 				return false;
 		}
 
-		public static string ListaToString<T>(List<T> items)
+		public static string ListaToString<T>(this List<T> items)
 		{
 			return JsonConvert.SerializeObject(items);
 		}
 
-		public static string ListaToString(Dictionary<string, object> oDiccionarioParametros)
+		public static string ListaToString(this Dictionary<string, object> oDiccionarioParametros)
 		{
 			return JsonConvert.SerializeObject(oDiccionarioParametros);
 		}

@@ -1,5 +1,5 @@
 using Com.Zalronex.Veldafen.BatchDesatendido.Repositories;
-using Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Constantes;
+using static Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Constantes;
 using Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Model;
 using System.Data;
 

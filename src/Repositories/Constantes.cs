@@ -226,5 +226,42 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories
 			ScriptdeEjecucion = 6,
 		}
 
+		/// <summary>
+		/// Kind of value of a step's procedure parameter, read from column 4 of the parameter rows.
+		/// </summary>
+		public enum TipoValor
+		{
+			FijoTipoInput = 1,
+			Variable = 2,
+		}
+
+		/// <summary>
+		/// Administradora codes sent as @n_2_cod_adm.
+		/// </summary>
+		public enum Administradora
+		{
+			Visa = 1,
+			Cabal = 2,
+			Tuya = 3,
+		}
+
+		/// <summary>
+		/// Part of the Nacion Cabal settlement asked for, sent as @operacion.
+		/// </summary>
+		public enum TipoRendicionCabalNacion
+		{
+			Cabecera = 1,
+			Detalle = 2,
+			Totales = 3,
+		}
+
+		/// <summary>
+		/// Part of the total Cabal settlement asked for, sent as @N_1_operacion.
+		/// </summary>
+		public enum TipoRendicionTotalCabal
+		{
+			Cabecera = 1,
+		}
+
 	}
 }

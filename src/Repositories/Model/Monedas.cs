@@ -7,5 +7,13 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Model
     {
         public int MonedaOrigen { get; set; }
         public int MonedaDestino { get; set; }
+
+        /// <summary>
+        /// Currency codes sent as @N_1_cod_mon; cod_mon 2 is the destination currency.
+        /// </summary>
+        public enum CodigoMonedaAdmin
+        {
+            Dolar = 2,
+        }
     }
 }
