@@ -1,0 +1,2 @@
+-- SQL Server's stand-in: the batch's parameters.
+SELECT parametro, valor FROM adparam ORDER BY parametro;
