@@ -15,24 +15,28 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
     {
         private readonly Servidor _servidor = Servidor.Iniciar(0);
 
-        public string ConnectionString => $"Server=127.0.0.1,{_servidor.Puerto};Database=Veldafen;User Id=batch;Password=batch;Encrypt=False;TrustServerCertificate=True";
+        private string ConnectionString(int pPuerto) => $"Server=127.0.0.1,{pPuerto};Database=Veldafen;User Id=batch;Password=batch;Encrypt=False;TrustServerCertificate=True";
 
-        public SqlQuery CrearSqlQuery()
+        /// <summary>
+        /// pPuerto points the connection string at another port than the stand-in's, where nothing
+        /// listens, so it gives up after a second.
+        /// </summary>
+        public SqlQuery CrearSqlQuery(int? pPuerto = null)
         {
             IConfiguration oConfig = new ConfigurationBuilder()
-                .AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = ConnectionString })
+                .AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = pPuerto == null ? ConnectionString(_servidor.Puerto) : ConnectionString(pPuerto.Value) + ";Connect Timeout=1" })
                 .Build();
             return new SqlQuery(NullLogger<SqlQuery>.Instance, oConfig);
         }
 
-        public IDAO CrearDAO() => new DAO(NullLogger<DAO>.Instance, CrearSqlQuery());
+        public IDAO CrearDAO(int? pPuerto = null) => new DAO(NullLogger<DAO>.Instance, CrearSqlQuery(pPuerto));
 
         /// <summary>
         /// Runs SQL text on the stand-in's database and returns its first result set.
         /// </summary>
         public DataTable Sql(string pTexto)
         {
-            using var connection = new SqlConnection(ConnectionString);
+            using var connection = new SqlConnection(ConnectionString(_servidor.Puerto));
             connection.Open();
             using var command = new SqlCommand(pTexto, connection);
             using var reader = command.ExecuteReader();
@@ -52,6 +56,14 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
 
     [CollectionDefinition("SqlServer")]
     public class ColeccionSqlServer : ICollectionFixture<Fixture>
+    {
+    }
+
+    /// <summary>
+    /// The rules' tests get a stand-in of their own, so that their tables start empty.
+    /// </summary>
+    [CollectionDefinition("SqlServerReglas")]
+    public class ColeccionReglas : ICollectionFixture<Fixture>
     {
     }
 }
