@@ -18,17 +18,17 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
         public async Task Trabajo01_ParametriaDePasosYSusParametros()
         {
             f.Sql(@"INSERT INTO adpasosbatch VALUES ('PRG01','P01A','Paso uno',1,1,2,0,1,'adp_uno','',0,1),
-                        ('PRG01','P01B','Paso dos',2,0,1,1,3,'adp_dos','adp_pre',1,0);
+                        ('PRG01','P01B','Paso dos',6,1,2,0,3,'adp_dos','adp_pre',4,5);
                     INSERT INTO adpasosbatch_procesos_param VALUES ('P01B',1,'@S_16_usuario','{login}',1,1),
-                        ('P01B',2,'@D_16_fecha','{fecha}',1,1),('P01B',3,'@N_5_total','9',2,2);");
+                        ('P01B',2,'@D_16_fecha','{fecha}',1,1),('P01B',3,'@N_5_total','9',2,2),('P01B',4,'@S_5_clave','z',2,1);");
             var dao = f.CrearDAO();
 
             Parametria p = Assert.Single(await dao.ObtenerParametriaAEjecutar("PRG01", "2"));
-            Assert.Equal(new object[] { "P01B", "Paso dos", 2m, 0m, 1m, 1m, 3m, "adp_dos", "adp_pre", 1m, 0m },
+            Assert.Equal(new object[] { "P01B", "Paso dos", 6m, 1m, 2m, 0m, 3m, "adp_dos", "adp_pre", 4m, 5m },
                 new object[] { p.CodigoPaso, p.Descripcion, p.Secuencia, p.SeEjecuta, p.AccionFallo, p.SeDetiene, p.TipoAccion, p.NombreStoredProcedure, p.StoredPreValidacion, p.SeEjecutaTask, p.Disponible });
 
             var lst = await dao.ObtenerParametrosSP("P01B", "u01", new DateTime(2026, 12, 1));
-            Assert.Equal(new[] { "@S_16_usuario=u01 1 1", "@D_16_fecha=2026-12-01 1 1", "@N_5_total= 2 2" },
+            Assert.Equal(new[] { "@S_16_usuario=u01 1 1", "@D_16_fecha=2026-12-01 1 1", "@N_5_total= 2 2", "@S_5_clave= 2 1" },
                 lst.Select(x => $"{x.NombreParametro}={x.ValorParametro} {x.TipoValor} {x.Direccion}"));
         }
 
