@@ -343,13 +343,6 @@ namespace SqlServerStandIn
                 switch (pTipoInfo[0])
                 {
                     case 0xe7:
-                        if (pTipoInfo[1] == 0xff && pTipoInfo[2] == 0xff)
-                        {
-                            if (pValor == null)
-                                return Bytes(BitConverter.GetBytes(ulong.MaxValue));
-                            byte[] texto = Encoding.Unicode.GetBytes(Convert.ToString(pValor, cultura));
-                            return Bytes(BitConverter.GetBytes((ulong)texto.Length)).Int32(texto.Length).Bytes(texto).Int32(0);
-                        }
                         if (pValor == null)
                             return UInt16(0xffff);
                         string sTexto = Convert.ToString(pValor, cultura);
