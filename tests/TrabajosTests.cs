@@ -219,7 +219,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
             f.Procedimiento("adp_prueba_ejecutor", @"SELECT @S_20_nombre AS nombre;
                 SELECT upper(@S_20_nombre) AS ""@S_20_nombre"", 'no vuelve' AS ""@S_20_salida"";");
             var sqlQuery = f.CrearSqlQuery();
-            List<ParametroSQL> Parametros() => new List<ParametroSQL>
+            var lstParametros = new List<ParametroSQL>
             {
                 new ParametroSQL("@S_20_nombre", "abc", 20, ParameterDirection.InputOutput),
                 new ParametroSQL("@S_20_salida", null, 20, ParameterDirection.Output),
@@ -228,16 +228,16 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
             DataTable tabla = await sqlQuery.ExecuteStoreProcedureToDataTable("adp_prueba_ejecutor", new Dictionary<string, object> { ["@S_20_nombre"] = "xyz" });
             Assert.Equal("xyz", tabla.Rows[0]["nombre"]);
 
-            var conTabla = await sqlQuery.ExecuteStoredProcedureToDataTableOutput("adp_prueba_ejecutor", Parametros());
+            var conTabla = await sqlQuery.ExecuteStoredProcedureToDataTableOutput("adp_prueba_ejecutor", lstParametros);
             Assert.Equal("abc", conTabla.ResultadosDataTable.Rows[0]["nombre"]);
             ParametroSQL p1 = Assert.Single(conTabla.Parametros);
             Assert.Equal(("@S_20_nombre", "ABC"), (p1.NombreParametro, p1.ValorParametro));
 
-            var sinTabla = await sqlQuery.ExecuteStoredProcedureOutput("adp_prueba_ejecutor", Parametros());
+            var sinTabla = await sqlQuery.ExecuteStoredProcedureOutput("adp_prueba_ejecutor", lstParametros);
             ParametroSQL p2 = Assert.Single(sinTabla.Parametros);
             Assert.Equal(("@S_20_nombre", "ABC"), (p2.NombreParametro, p2.ValorParametro));
 
-            Assert.True(await sqlQuery.ExecuteStoredProcedure("adp_prueba_ejecutor", Parametros()));
+            Assert.True(await sqlQuery.ExecuteStoredProcedure("adp_prueba_ejecutor", lstParametros));
         }
     }
 }
