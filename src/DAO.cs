@@ -1236,6 +1236,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             {
                 var parametros = new Dictionary<string, object>();              
                 await _sqlQuery.ExecuteStoreProcedureToDataTable("adp_ejecucionMock", parametros);
+                bOut = true;
                
             }
             catch (Exception ex)

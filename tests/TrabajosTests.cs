@@ -208,7 +208,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
         {
             int antes = f.Sql("SELECT * FROM adejecucion_mock").Rows.Count;
 
-            await f.CrearDAO().EjecucionMock();
+            Assert.True(await f.CrearDAO().EjecucionMock());
 
             Assert.Equal(antes + 1, f.Sql("SELECT * FROM adejecucion_mock").Rows.Count);
         }
