@@ -71,7 +71,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex, "Error:{0} - Avance: {1}. Codigo de Paso: {2}", ex.Message,pCodigoPaso, pAvance);
+                _logger.LogError(ex, "Error:{0} - Avance: {1}. Codigo de Paso: {2}", ex.Message,pAvance, pCodigoPaso);
                 throw;
             }
             _logger.LogTrace("return: {0}",lstParametria.ListaToString<Parametria>());
@@ -1091,8 +1091,8 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
         /// <returns></returns>
         public async Task<ResultadoEjecucion> SetCotizacionTALTATIX(ResponseCotizacionTALTATIX responseCotizacionTALTATIX, string pUsuario)
         {
-            // Same storage as SetCotizacionBCRA through the TALTATIX procedure. Here an exception
-            // yields CodigoRetorno 1 with CodigoStatus 0.
+            // Same storage as SetCotizacionBCRA through the TALTATIX procedure. An exception is
+            // reported as CodigoRetorno -1 with the message.
             ResultadoEjecucion oResultadoEjecucion = new ResultadoEjecucion();
             _logger.LogTrace($"IN : Task<ResultadoEjecucion> SetCoTizacionTALTATIX(ResponseCotizacionTALTATIX responseCotizacionBCRA: {responseCotizacionTALTATIX}, string pUsuario: {pUsuario})");
             try
@@ -1115,7 +1115,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             catch (Exception ex)
             {
                 _logger.LogError(ex, "Error: {0}", ex.Message);
-                oResultadoEjecucion.CodigoRetorno = 1;
+                oResultadoEjecucion.CodigoRetorno = -1;
                 oResultadoEjecucion.CodigoStatus = 0;
                 oResultadoEjecucion.Mensaje = ex.Message;
             }

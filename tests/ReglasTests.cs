@@ -96,7 +96,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Tests
             ResultadoEjecucion bcra = await dao.SetCotizacionBCRA(new ResponseCotizacionBCRA { fecha = Fecha }, "r12");
             ResultadoEjecucion taltatix = await dao.SetCotizacionTALTATIX(new ResponseCotizacionTALTATIX { fecha = Fecha }, "r12");
 
-            Assert.Equal((-1, 0, 1, 0), (bcra.CodigoRetorno, bcra.CodigoStatus, taltatix.CodigoRetorno, taltatix.CodigoStatus));
+            Assert.Equal((-1, 0, -1, 0), (bcra.CodigoRetorno, bcra.CodigoStatus, taltatix.CodigoRetorno, taltatix.CodigoStatus));
             Assert.Contains("Cotizacion invalida", bcra.Mensaje);
         }
 

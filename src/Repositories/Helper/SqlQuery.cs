@@ -67,7 +67,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Helper
             {
                 // Logs the procedure name before rethrowing so the failing call can be identified;
                 // the caller still receives the exception.
-                _logger.LogError(ex, "Error: {0}. pStoredProcedure: {1} - pParametros:", ex.Message, pStoredProcedure, JsonConvert.SerializeObject(pParametros));
+                _logger.LogError(ex, "Error: {0}. pStoredProcedure: {1} - pParametros: {2}", ex.Message, pStoredProcedure, JsonConvert.SerializeObject(pParametros));
                 throw;
             }
 
