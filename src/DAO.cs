@@ -757,7 +757,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             try
             {
                 DataTable oTable = await GetRendicionNacionCabal(pFecha, (int)TipoRendicionCabalNacion.Cabecera);
-                if ((oTable.Rows.Count > 0))
+                if (oTable.Rows.Count > 0)
                 {
                     // Columns are read by name, and the dates stay as text.
                     oTitulos.FechaNumero1 = oTable.Rows[0]["FECHA1"].ToString();
@@ -786,7 +786,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             try
             {
                 DataTable oTable = await GetRendicionTotalCabal(pFecha, (int)TipoRendicionTotalCabal.Cabecera, pUsuario);
-                if ((oTable.Rows.Count > 0))
+                if (oTable.Rows.Count > 0)
                 {
                     oTitulos.Fecha1 = oTable.Rows[0]["FECHA1"].ToString();
                     oTitulos.Fecha2 = oTable.Rows[0]["FECHA2"].ToString();
@@ -827,7 +827,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             try
             {
                 DataTable oTable = await GetRendicionNacionCabal(pFecha, (int)TipoRendicionCabalNacion.Totales);
-                if ((oTable.Rows.Count > 0))
+                if (oTable.Rows.Count > 0)
                 {
                     oTotales.Leyenda = "TOTAL";
                     oTotales.Monto1 = decimal.Parse(oTable.Rows[0]["MONTO1"].ToString());

@@ -54,7 +54,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
 		/// </summary>
 		public static string GetTerminal()
 		{
-			return Dns.GetHostName().ToString();
+			return Dns.GetHostName();
 		}
 		        
 	}

@@ -226,11 +226,11 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Helper
                             }
 
                             command.Parameters.AddWithValue(oParametroSQL.NombreParametro, oParametroSQL.ValorParametro);
-                            command.Parameters[oParametroSQL.NombreParametro].Size = int.Parse(oArreglo[1].ToString());
+                            command.Parameters[oParametroSQL.NombreParametro].Size = int.Parse(oArreglo[1]);
 
                             // Letters other than N, I, S or D keep the type inferred by
                             // AddWithValue.
-                            switch (oArreglo[0].ToString().ToUpper())
+                            switch (oArreglo[0].ToUpper())
                             {
                                 case "N":
                                 case "I":
