@@ -164,9 +164,9 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
                     // Only output parameters count. Input and return-value entries in the list are
                     // ignored.
                     if (oParametroSQL.Direccion == ParameterDirection.Output) {
-                        // TipoDato 1 is treated as message text. Any other type is read as the
+                        // TipoString is treated as message text. Any other type is read as the
                         // integer status.
-                        if(oParametroSQL.TipoDato == 1)
+                        if(oParametroSQL.TipoDato == (int)TipoDeDatos.TipoString)
                         {
                             // Empty text outputs are skipped, so they add no "-." fragment to the
                             // message.
@@ -947,7 +947,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
                 {
                     if (oParametroSQL.Direccion == ParameterDirection.Output)
                     {
-                        if (oParametroSQL.TipoDato == 1)
+                        if (oParametroSQL.TipoDato == (int)TipoDeDatos.TipoString)
                         {
                             resultadoEjecucion.Mensaje = string.Format("{0}-{1}.", resultadoEjecucion.Mensaje, oParametroSQL.ValorParametro.ToString());
                         }
@@ -978,7 +978,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             try
             {
                 List<ParametriaProcesosSQL> lstParametriaProceso = new List<ParametriaProcesosSQL>();
-                lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@S_30_nom_sp_arch", ValorParametro = "ADP_OUTPUT_BCRACONT_SC" });
+                lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@S_30_nom_sp_arch", ValorParametro = STORED_PROCEDURES.POSICION_DEUDA });
                 lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@S_30_nom_arch", ValorParametro = "BCRACONT" });
                 lstParametriaProceso.Add(new ParametriaProcesosSQL() { NombreParametro = "@D_16_FechaProceso", ValorParametro = pFecha.ToString() });
                 // The login parameter receives the terminal name, not a user.

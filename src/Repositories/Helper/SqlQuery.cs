@@ -218,9 +218,9 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Helper
                             // segments are ignored.
                             string[] oArreglo = oParametroSQL.NombreParametro.Replace("@", "").Split("_");
 
-                            // Direccion 2 marks an output parameter; an empty string for it is
-                            // sent as null instead of an empty value.
-                            if (oParametroSQL.ValorParametro == "" && oParametroSQL.Direccion == 2)
+                            // An empty string for an output parameter is sent as null instead of an
+                            // empty value.
+                            if (oParametroSQL.ValorParametro == "" && oParametroSQL.Direccion == (decimal)ParameterDirection.Output)
                             {
                                 oParametroSQL.ValorParametro = null;
                             }
@@ -246,8 +246,8 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Helper
                                     break;
                             }
 
-                            // Any Direccion other than 2 is treated as input.
-                            command.Parameters[oParametroSQL.NombreParametro].Direction = oParametroSQL.Direccion == 2 ? ParameterDirection.Output : ParameterDirection.Input;
+                            // Any Direccion other than Output is treated as input.
+                            command.Parameters[oParametroSQL.NombreParametro].Direction = oParametroSQL.Direccion == (decimal)ParameterDirection.Output ? ParameterDirection.Output : ParameterDirection.Input;
 
                         }
                         //Tomo valor de Return
@@ -267,7 +267,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido.Repositories.Helper
                                 oParametroSQL.NombreParametro = command.Parameters[i].ParameterName;
                                 oParametroSQL.ValorParametro = command.Parameters[i].Value;
                                 oParametroSQL.Direccion = command.Parameters[i].Direction;
-                                oParametroSQL.TipoDato = command.Parameters[i].DbType == DbType.Decimal ? (byte)2 : (byte)1;
+                                oParametroSQL.TipoDato = command.Parameters[i].DbType == DbType.Decimal ? (int)Constantes.TipoDeDatos.TipoNumerico : (int)Constantes.TipoDeDatos.TipoString;
                                 oOutputStoredProcedure.Parametros.Add(oParametroSQL);
                             }
                         }
