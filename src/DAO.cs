@@ -480,7 +480,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
                 lstParametridProceso.Add(new ParametroSQL("@S_8_CodPrg", pCodigoPrograma, 50, ParameterDirection.Input));
                 // The procedure's output is not inspected. Success means only that no exception
                 // was thrown.
-                OutputStoredProcedure oOutputStoredProcedure = await _sqlQuery.ExecuteStoredProcedureOutput(STORED_PROCEDURES.GRABA_PROXIMA_SECUENCIA_EJECUCION, lstParametridProceso);
+                await _sqlQuery.ExecuteStoredProcedureOutput(STORED_PROCEDURES.GRABA_PROXIMA_SECUENCIA_EJECUCION, lstParametridProceso);
                 blnOut = true;
                 _logger.LogTrace("return={0}", blnOut);
             }
@@ -526,7 +526,7 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
                 lstParametridProceso.Add(new ParametroSQL("@s_8_codprg", CONSTANTES.CODIGO_PROGRAMA, 50, ParameterDirection.Input));
                 // Observations get a size of 4000, unlike the 50 used for the other parameters.
                 lstParametridProceso.Add(new ParametroSQL("@S_4000_observaciones", pObservaciones, 4000, ParameterDirection.Input));
-                OutputStoredProcedure oOutputStoredProcedure=await _sqlQuery.ExecuteStoredProcedureOutput(STORED_PROCEDURES.GRABA_PASO_EN_EJECUCION, lstParametridProceso);
+                await _sqlQuery.ExecuteStoredProcedureOutput(STORED_PROCEDURES.GRABA_PASO_EN_EJECUCION, lstParametridProceso);
                 blnOut= true;
             }
             catch (Exception ex)
