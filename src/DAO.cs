@@ -43,30 +43,28 @@ namespace Com.Zalronex.Veldafen.BatchDesatendido
             try
             {
               
+                var parametros = new Dictionary<string, object>();
+                parametros.Add("@codpaso_bat", pCodigoPaso);
+                parametros.Add("@avance", pAvance);
+                DataTable dt = await _sqlQuery.ExecuteStoreProcedureToDataTable(STORED_PROCEDURES.PASOS_A_EJECUTAR, parametros);
+                // Columns are read by position, so the procedure's select list must keep this
+                // exact column order. A null in any numeric column becomes an empty string,
+                // Convert.ToInt32 throws FormatException on it, and the exception is rethrown.
+                foreach (DataRow row in dt.Rows)
                 {
-                    var parametros = new Dictionary<string, object>();
-                    parametros.Add("@codpaso_bat", pCodigoPaso);
-                    parametros.Add("@avance", pAvance);
-                    DataTable dt = await _sqlQuery.ExecuteStoreProcedureToDataTable(STORED_PROCEDURES.PASOS_A_EJECUTAR, parametros);
-                    // Columns are read by position, so the procedure's select list must keep this
-                    // exact column order. A null in any numeric column becomes an empty string,
-                    // Convert.ToInt32 throws FormatException on it, and the exception is rethrown.
-                    foreach (DataRow row in dt.Rows)
-                    {
-                        Parametria oParametria = new Parametria();
-                        oParametria.CodigoPaso = row[0].ToString();
-                        oParametria.Descripcion = row[1].ToString();
-                        oParametria.Secuencia = Convert.ToInt32(row[2].ToString());
-                        oParametria.SeEjecuta = Convert.ToInt32(row[3].ToString());
-                        oParametria.AccionFallo= Convert.ToInt32(row[4].ToString());
-                        oParametria.SeDetiene = Convert.ToInt32(row[5].ToString());
-                        oParametria.TipoAccion = Convert.ToInt32(row[6].ToString());
-                        oParametria.NombreStoredProcedure = row[7].ToString();
-                        oParametria.StoredPreValidacion = row[8].ToString();
-                        oParametria.SeEjecutaTask = Convert.ToInt32(row[9].ToString());
-                        oParametria.Disponible= Convert.ToInt32(row[10].ToString());
-                        lstParametria.Add(oParametria);                        
-                    }
+                    Parametria oParametria = new Parametria();
+                    oParametria.CodigoPaso = row[0].ToString();
+                    oParametria.Descripcion = row[1].ToString();
+                    oParametria.Secuencia = Convert.ToInt32(row[2].ToString());
+                    oParametria.SeEjecuta = Convert.ToInt32(row[3].ToString());
+                    oParametria.AccionFallo= Convert.ToInt32(row[4].ToString());
+                    oParametria.SeDetiene = Convert.ToInt32(row[5].ToString());
+                    oParametria.TipoAccion = Convert.ToInt32(row[6].ToString());
+                    oParametria.NombreStoredProcedure = row[7].ToString();
+                    oParametria.StoredPreValidacion = row[8].ToString();
+                    oParametria.SeEjecutaTask = Convert.ToInt32(row[9].ToString());
+                    oParametria.Disponible= Convert.ToInt32(row[10].ToString());
+                    lstParametria.Add(oParametria);                        
                 }
             }
             catch (Exception ex)
